@@ -1,0 +1,86 @@
+using System;
+using System.IO;
+using System.Linq;
+using H052_GatewayConfigurationTool.Model;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// M_Connection through the Wi-Fi stand-in. Environment variables are process-wide, so every
+    /// test that sets them sits in this one class, which xunit runs serially.
+    /// </summary>
+    public class ConnectionTests
+    {
+        private static void SetNetworks(params string[] lines)
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllLines(file, lines);
+            Environment.SetEnvironmentVariable("WLAN_NETWORKS", file);
+        }
+
+        [Fact]
+        public void FindGatewaysListsGatewaysStrongestFirstAndRoutersApart()
+        {
+            SetNetworks("18M00000001,aa:bb:cc:dd:ee:01,10,WEP40",
+                        "HomeRouter,00:11:22:33:44:55,70,CCMP",
+                        "18m00000002,aa:bb:cc:dd:ee:02,90,WEP40",
+                        ",00:00:00:00:00:09,60,None",
+                        "18M00000003,aa:bb:cc:dd:ee:03,50,WEP40",
+                        "Neighbour,00:11:22:33:44:66,20,None");
+            M_Connection connection = new M_Connection();
+
+            Assert.True(connection.GetAvailableConnections());
+
+            var gateways = connection.GetGatewayDeviceList();
+            Assert.Equal(new[] { "18m00000002", "18M00000003", "18M00000001" }, gateways.Select(g => g.gateway_ssid));
+            Assert.Equal("AA:BB:CC:DD:EE:02", gateways[0].gateway_mac);
+            Assert.EndsWith(";component/Images/high.png", gateways[0].gateway_icon);
+            Assert.EndsWith(";component/Images/med.png", gateways[1].gateway_icon);
+            Assert.EndsWith(";component/Images/low.png", gateways[2].gateway_icon);
+            Assert.Equal(new[] { "HomeRouter", "Neighbour" }, connection.GetWiFiDeviceList().Select(w => w.wifi_ssid));
+        }
+
+        [Fact]
+        public void ConnectToGatewayJoinsOnlyAGatewayInRange()
+        {
+            SetNetworks("18M00000001,00:11:22:33:44:55,90,WEP40");
+            M_Connection connection = new M_Connection();
+
+            Assert.True(connection.ConnectToGateway("18M00000001"));
+            Assert.True(connection.CheckForGatewayProfile());
+            connection.RemoveGateway();
+            Assert.False(connection.CheckForGatewayProfile());
+
+            Assert.False(connection.ConnectToGateway("18M00000009"));
+            Assert.False(connection.CheckForGatewayProfile());
+        }
+
+        [Fact]
+        public void SecurityDictionaryMapsCipherToGatewaySecurityType()
+        {
+            SetNetworks("Open,00:00:00:00:00:01,50,None",
+                        "Wpa,00:00:00:00:00:02,50,CCMP",
+                        "Wep,00:00:00:00:00:03,50,WEP40");
+
+            var security = new M_Connection().GetSecurityDictionary(true);
+
+            Assert.Equal("1", security["Open"]);
+            Assert.Equal("2", security["Wpa"]);
+            Assert.Equal("3", security["Wep"]);
+        }
+
+        [Fact]
+        public void RadioTogglesOnlyAKnownInterface()
+        {
+            SetNetworks("HomeRouter,00:11:22:33:44:55,70,CCMP");
+            M_Connection connection = new M_Connection();
+            string adapter = connection.GetInterfaceNames().Single();
+
+            Assert.True(connection.TurnIfaceOff(adapter));
+            Assert.True(connection.TurnIfaceOn(adapter));
+            Assert.False(connection.TurnIfaceOff("No such adapter"));
+            Assert.False(connection.TurnIfaceOn("No such adapter"));
+        }
+    }
+}
