@@ -287,8 +287,8 @@ namespace H052_GatewayConfigurationTool.Model
                 // Instatiate the client that the GUI will talk on
                 TcpClient client = new TcpClient();
 
-                // Connect to the gateway's fixed address
-                IAsyncResult ar = client.BeginConnect("169.254.169.1", 80, null, null);
+                // Connect to the gateway's address: COMMS_IP/COMMS_PORT where set, else the fixed one
+                IAsyncResult ar = client.BeginConnect(Environment.GetEnvironmentVariable("COMMS_IP") ?? GblDef.COMMS_IP, int.TryParse(Environment.GetEnvironmentVariable("COMMS_PORT"), out int port) ? port : GblDef.PORT, null, null);
                 if (!ar.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(1)))
                 {
                     client.Close();
