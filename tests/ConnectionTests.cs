@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using H052_GatewayConfigurationTool.Model;
 using Xunit;
 
@@ -17,6 +21,16 @@ namespace Tests
             string file = Path.GetTempFileName();
             File.WriteAllLines(file, lines);
             Environment.SetEnvironmentVariable("WLAN_NETWORKS", file);
+        }
+
+        // A listener on a free loopback port, with COMMS_IP/COMMS_PORT pointing the tool at it
+        private static TcpListener StartGatewayListener()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Environment.SetEnvironmentVariable("COMMS_IP", "127.0.0.1");
+            Environment.SetEnvironmentVariable("COMMS_PORT", ((IPEndPoint)listener.LocalEndpoint).Port.ToString());
+            return listener;
         }
 
         [Fact]
@@ -81,6 +95,54 @@ namespace Tests
             Assert.True(connection.TurnIfaceOn(adapter));
             Assert.False(connection.TurnIfaceOff("No such adapter"));
             Assert.False(connection.TurnIfaceOn("No such adapter"));
+        }
+
+        [Fact]
+        public void SendCredentialsWritesTheGatewaysTranslatedLogsUnderItsSerial()
+        {
+            SetNetworks("18M00000001,00:11:22:33:44:55,90,WEP40");
+            M_Connection connection = new M_Connection();
+            Assert.True(connection.ConnectToGateway("18M00000001"));
+            M_Log log = new M_Log();
+            log.DeleteLogFile("18M00000001");
+            string events = Path.GetTempFileName();
+            File.WriteAllText(events, "[{\"eventTime\": \"01T12:02:14\", \"eventType\": \"0\", \"eventSource\": \"0x02\", \"event\": \"0x00\"},"
+                                    + " {\"eventTime\": \"01T12:02:15\", \"eventType\": \"0\", \"eventSource\": \"0x05\", \"event\": \"0x1F\"}]");
+            TcpListener listener = StartGatewayListener();
+            Task<string> received = Task.Run(() => Gateway.Program.ServeOne(listener, events));
+            string message = "apply\n\v\t\rHomeRouter\n\v\t\r2\n\v\t\rpassword1";
+
+            Assert.True(connection.SendCredentials(message));
+
+            Assert.Equal(message, received.Result);
+            string text = log.ReadLogFile("18M00000001");
+            Assert.Contains("\tRegistration Complete\r\n", text);
+            Assert.Contains("\tRegional server response: 0x1F\r\n", text);
+            listener.Stop();
+            connection.RemoveGateway();
+        }
+
+        [Fact]
+        public void SendCredentialsFailsWithoutAGatewayOrWithoutItsLogs()
+        {
+            TcpListener listener = StartGatewayListener();
+            listener.Stop();
+            Assert.ThrowsAny<Exception>(() => new M_Connection().SendCredentials("apply"));
+
+            listener = StartGatewayListener();
+            Task ackOnly = Task.Run(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = client.GetStream();
+                    stream.Read(new byte[4096], 0, 4096);
+                    stream.Write(Encoding.UTF8.GetBytes("ACK,1"));
+                    stream.Read(new byte[1], 0, 1);     // until the tool hangs up
+                }
+            });
+            Assert.False(new M_Connection().SendCredentials("apply"));
+            ackOnly.Wait();
+            listener.Stop();
         }
     }
 }
