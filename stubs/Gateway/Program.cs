@@ -25,14 +25,7 @@ namespace Gateway
             Console.WriteLine("Gateway stand-in listening on {0}:{1}", ip, port);
             while (true)
             {
-                try
-                {
-                    ServeOne(listener, args[0]);
-                }
-                catch (IOException e)
-                {
-                    Console.WriteLine("Connection lost: {0}", e.Message);
-                }
+                ServeOne(listener, args[0]);
             }
         }
 

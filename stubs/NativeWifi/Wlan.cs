@@ -41,7 +41,7 @@ namespace NativeWifi
         public enum WlanProfileFlags { AllUser }
         public enum WlanConnectionMode { Profile }
         public enum Dot11BssType { Any }
-        public enum Dot11RadioState { Unknown, On, Off }
+        public enum Dot11RadioState { On, Off }
         public enum WlanIntfOpcode { RadioState }
         public enum WlanInterfaceState { Disconnected, Connected }
 

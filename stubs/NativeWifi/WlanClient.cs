@@ -86,7 +86,7 @@ namespace NativeWifi
                 {
                     return new List<string[]>();
                 }
-                return File.ReadAllLines(file).Where(l => l.Trim() != "").Select(l => l.Trim().Split(',')).ToList();
+                return File.ReadAllLines(file).Where(l => l != "").Select(l => l.Split(',')).ToList();
             }
 
             private static Wlan.Dot11Ssid ToDot11Ssid(string ssid)
