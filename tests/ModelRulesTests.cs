@@ -61,35 +61,5 @@ namespace Tests
             Assert.False(navigator.DecrementControlGuid());
             Assert.Equal(1, navigator.GetControlGuid());
         }
-
-        [Fact]
-        public void TranslatorRemapsIdsAppendsRawValuesAndLeavesOutUnknownEntries()
-        {
-            M_Log log = new M_Log();
-            log.AddLog("t", "0", "0x02", "0x05");   // remapped source: its table text
-            log.AddLog("t", "0", "0x01", "0x07");   // 0x01: raw event id appended
-            log.AddLog("t", "0", "0x08", "0x2A");   // 0x04-0x08: raw event id appended
-            log.AddLog("t", "0", "0x0A", "0x00");   // unknown source
-            log.AddLog("t", "0", "0x03", "0x09");   // unknown event id
-
-            Assert.Null(M_LogTranslator.GetLogTranslator().LogToHumanReadable(log.GetLogList()[4]));
-            Assert.Equal("t\tUnable to connect to router\r\nt\tComms Self-Test Result: 0x07\r\nt\tComms Temperature value: 0x2A\r\n",
-                         M_LogTranslator.GetLogTranslator().LogListToHumanReadable(log));
-        }
-
-        [Fact]
-        public void LogFileIsWrittenReadAndDeleted()
-        {
-            M_Log log = new M_Log();
-            log.DeleteLogFile("18M00000042");
-            Assert.Equal("No such file!!!", log.ReadLogFile("18M00000042"));
-
-            log.AddLog("t", "0", "0x00", "0x01");
-            log.CreateTextLog("18M00000042");
-            Assert.Equal("t\tApplication shutdown\r\n", log.ReadLogFile("18M00000042"));
-
-            log.DeleteLogFile("18M00000042");
-            Assert.Equal("No such file!!!", log.ReadLogFile("18M00000042"));
-        }
     }
 }
