@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using H052_GatewayConfigurationTool.Model;
 using Xunit;
@@ -29,6 +30,9 @@ namespace Tests
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
+            // SendCredentials gives its connect one second; the test host holds the pool's two
+            // threads, and a starved pool would finish the connect too late
+            ThreadPool.SetMinThreads(16, 16);
             Environment.SetEnvironmentVariable("COMMS_IP", "127.0.0.1");
             Environment.SetEnvironmentVariable("COMMS_PORT", ((IPEndPoint)listener.LocalEndpoint).Port.ToString());
             return listener;
