@@ -67,11 +67,13 @@ namespace Tests
             M_Connection connection = new M_Connection();
 
             Assert.True(connection.ConnectToGateway("18M00000001"));
-            Assert.True(connection.CheckForGatewayProfile());
-            connection.RemoveGateway();
+            // Still on 18M00000001, a gateway out of range is not joined
+            Assert.False(connection.ConnectToGateway("18M00000009"));
             Assert.False(connection.CheckForGatewayProfile());
 
-            Assert.False(connection.ConnectToGateway("18M00000009"));
+            Assert.True(connection.ConnectToGateway("18M00000001"));
+            Assert.True(connection.CheckForGatewayProfile());
+            connection.RemoveGateway();
             Assert.False(connection.CheckForGatewayProfile());
         }
 

@@ -182,7 +182,7 @@ namespace H052_GatewayConfigurationTool.Model
                 for (int i = 10000; i >= 0; i -= 500)
                 {
 
-                    if (iface.InterfaceState.ToString() == "Connected")
+                    if (iface.InterfaceState.ToString() == "Connected" && iface.CurrentConnection.profileName == _ssid)
                     {
                         lastConnectedSerial = _ssid;
                         return true;

@@ -26,6 +26,11 @@ namespace NativeWifi
             public Dot11CipherAlgorithm dot11DefaultCipherAlgorithm;
         }
 
+        public struct WlanConnectionAttributes
+        {
+            public string profileName;
+        }
+
         public struct WlanProfileInfo
         {
             public string profileName;

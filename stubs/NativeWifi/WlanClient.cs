@@ -1,6 +1,7 @@
 // Stand-in for WlanClient of the managed Windows Wi-Fi API (namespace NativeWifi), for one
 // wireless adapter. The networks in range come from the text file named by WLAN_NETWORKS, read
 // at every call, one "ssid,mac,linkQuality,cipher" a line; without that file there is no adapter.
+// Connecting to a network out of range leaves the adapter on the network it was on.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,6 +35,7 @@ namespace NativeWifi
             public string InterfaceName { get { return "Wi-Fi"; } }
             public Guid InterfaceGuid { get { return AdapterGuid; } }
             public Wlan.WlanInterfaceState InterfaceState { get; private set; }
+            public Wlan.WlanConnectionAttributes CurrentConnection { get; private set; }
 
             public Wlan.WlanBssEntry[] GetNetworkBssList()
             {
@@ -65,8 +67,11 @@ namespace NativeWifi
 
             public void Connect(Wlan.WlanConnectionMode mode, Wlan.Dot11BssType bssType, string profile)
             {
-                bool inRange = profiles.ContainsKey(profile) && ReadNetworks().Any(n => n[0] == profiles[profile]);
-                InterfaceState = inRange ? Wlan.WlanInterfaceState.Connected : Wlan.WlanInterfaceState.Disconnected;
+                if (profiles.ContainsKey(profile) && ReadNetworks().Any(n => n[0] == profiles[profile]))
+                {
+                    InterfaceState = Wlan.WlanInterfaceState.Connected;
+                    CurrentConnection = new Wlan.WlanConnectionAttributes { profileName = profile };
+                }
             }
 
             public Wlan.WlanProfileInfo[] GetProfiles()
