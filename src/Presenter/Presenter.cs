@@ -917,8 +917,8 @@ namespace H052_GatewayConfigurationTool.Presenter
             if (token.IsCancellationRequested)
             {
                 //resets the token so that it can be cancelled again
-                token.ThrowIfCancellationRequested();
                 p_tokenSource.Dispose();
+                p_tokenSource = new CancellationTokenSource();
                 //need to reset the counts to zero
                 mi_tokenCancelCount = 0; mi_childCount = 0;
             }
