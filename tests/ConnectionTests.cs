@@ -134,7 +134,7 @@ namespace Tests
         {
             TcpListener listener = StartGatewayListener();
             listener.Stop();
-            Assert.ThrowsAny<Exception>(() => new M_Connection().SendCredentials("apply"));
+            Assert.False(new M_Connection().SendCredentials("apply"));
 
             listener = StartGatewayListener();
             Task ackOnly = Task.Run(() =>

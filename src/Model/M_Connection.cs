@@ -285,11 +285,11 @@ namespace H052_GatewayConfigurationTool.Model
             try
             {
                 // Instatiate the client that the GUI will talk on
-                TcpClient client = new TcpClient();
+                using TcpClient client = new TcpClient();
 
                 // Connect to the gateway's address: COMMS_IP/COMMS_PORT where set, else the fixed one
                 IAsyncResult ar = client.BeginConnect(Environment.GetEnvironmentVariable("COMMS_IP") ?? GblDef.COMMS_IP, int.TryParse(Environment.GetEnvironmentVariable("COMMS_PORT"), out int port) ? port : GblDef.PORT, null, null);
-                if (!ar.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(1)))
+                if (!ar.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(1)) || !client.Connected)
                 {
                     client.Close();
                     return false;
