@@ -415,8 +415,13 @@ namespace H052_GatewayConfigurationTool.Model
         {
             // Initialise common variable
             byte[] rx_buffer = new byte[1200];
-            _stream.Read(rx_buffer, 0, 1200);
-            string rx_message = Encoding.UTF8.GetString(rx_buffer, 0, rx_buffer.Length);
+            string rx_message = "";
+            // Read all that has arrived, as the payload may be longer than the buffer
+            do
+            {
+                int count = _stream.Read(rx_buffer, 0, 1200);
+                rx_message += Encoding.UTF8.GetString(rx_buffer, 0, count);
+            } while (_stream.DataAvailable);
 
             // In some cases the JSON payload starts with a comma before the JSON object e.g. 
             /*     ,{
