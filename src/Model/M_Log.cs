@@ -200,7 +200,7 @@ namespace H052_GatewayConfigurationTool.Model
         public string ReadLogFile(string _filename)
         {
             // Create/Get filepath
-            string fileName = String.Format("{0:s}.txt", _filename);
+            string fileName = ToSafeFileName(String.Format("{0:s}.txt", _filename));
             string path = Path.Combine(".\\Logs\\", fileName);
 
             // Check whether it exists and read it all at once
@@ -221,7 +221,7 @@ namespace H052_GatewayConfigurationTool.Model
         public void DeleteLogFile(string _filename)
         {
             // Create/Get filepath
-            string fileName = String.Format("{0:s}.txt", _filename);
+            string fileName = ToSafeFileName(String.Format("{0:s}.txt", _filename));
             string path = Path.Combine(".\\Logs\\", fileName);
 
             // Check whether it exists and delete it if it does
