@@ -554,7 +554,8 @@ namespace H052_GatewayConfigurationTool.Presenter
                         {
                             try
                             {
-                                searchingForDevices();
+                                // A failed search still hides the loader and shows the list found
+                                try { searchingForDevices(); } catch (Exception) { }
                                 SetLoaderVisible(false);
                                 EmptyBarLoader();
                                 UpdateUI();
