@@ -22,16 +22,17 @@ namespace H052_GatewayConfigurationTool.View
             this.Title += " " + GblDef.SOFTWARE_VERSION;
 
             // Shutdown does not return early from this constructor, so the presenter below is
-            // still created and the first page requested.
-            checkInstance();
+            // still created, as closing needs it, but no page is requested while another copy is open.
+            bool b_otherCopy = checkInstance();
 
             p_presenter = new p_MainWindow(this);
+            if (b_otherCopy) return;
             // Moving forward from the start state shows the first page in the frame.
             p_presenter.MoveForward();
         }
 
         /// <summary>Ensures that only one instance of the program can be opened</summary>
-        private void checkInstance()
+        private bool checkInstance()
         {
             Process currentProcess = Process.GetCurrentProcess();
             Process[] otherProcess = Process.GetProcessesByName(GblDef.PROCESS_NAME);
@@ -41,6 +42,7 @@ namespace H052_GatewayConfigurationTool.View
             {
                 App.Current.Shutdown();
             }
+            return otherProcess.Length > 1;
         }
 
         /// <summary>Reusable functionality for enabling/disabling buttons</summary>
