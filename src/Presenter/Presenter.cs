@@ -554,8 +554,14 @@ namespace H052_GatewayConfigurationTool.Presenter
                         {
                             try
                             {
-                                // A failed search still hides the loader and shows the list found
-                                try { searchingForDevices(); } catch (Exception) { }
+                                try
+                                {
+                                    searchingForDevices();
+                                }
+                                catch (Exception)
+                                {
+                                    // A failed search still hides the loader and shows the list found
+                                }
                                 SetLoaderVisible(false);
                                 EmptyBarLoader();
                                 UpdateUI();
