@@ -125,6 +125,12 @@ namespace Tests
             string text = log.ReadLogFile("18M00000001");
             Assert.Contains("\tRegistration Complete\r\n", text);
             Assert.Contains("\tRegional server response: 0x1F\r\n", text);
+
+            // Sent again, as after going back a page: only the new logs are added to the file
+            received = Task.Run(() => Gateway.Program.ServeOne(listener, events));
+            Assert.True(connection.SendCredentials(message));
+            received.Wait();
+            Assert.Equal(2, log.ReadLogFile("18M00000001").Split("\tRegistration Complete\r\n").Length - 1);
             listener.Stop();
             connection.RemoveGateway();
         }

@@ -325,6 +325,8 @@ namespace H052_GatewayConfigurationTool.Model
 
                     // Write the logs into text file with the filename based on serial number of gateway connected
                     WriteLogs();
+                    // Written logs are cleared so that a later send does not write them again
+                    m_Log.GetLogList().Clear();
                 }
 
                 return true;
