@@ -142,20 +142,24 @@ namespace Tests
             listener.Stop();
             Assert.False(new M_Connection().SendCredentials("apply"));
 
-            listener = StartGatewayListener();
-            Task ackOnly = Task.Run(() =>
+            // A gateway that acknowledges but sends no logs, and one that never acknowledges
+            foreach (string reply in new[] { "ACK,1", "" })
             {
-                using (TcpClient client = listener.AcceptTcpClient())
+                listener = StartGatewayListener();
+                Task gateway = Task.Run(() =>
                 {
-                    NetworkStream stream = client.GetStream();
-                    stream.Read(new byte[4096], 0, 4096);
-                    stream.Write(Encoding.UTF8.GetBytes("ACK,1"));
-                    stream.Read(new byte[1], 0, 1);     // until the tool hangs up
-                }
-            });
-            Assert.False(new M_Connection().SendCredentials("apply"));
-            ackOnly.Wait();
-            listener.Stop();
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    {
+                        NetworkStream stream = client.GetStream();
+                        stream.Read(new byte[4096], 0, 4096);
+                        stream.Write(Encoding.UTF8.GetBytes(reply));
+                        stream.Read(new byte[1], 0, 1);     // until the tool hangs up
+                    }
+                });
+                Assert.False(new M_Connection().SendCredentials("apply"));
+                gateway.Wait();
+                listener.Stop();
+            }
         }
 
         [Fact]

@@ -302,7 +302,8 @@ namespace H052_GatewayConfigurationTool.Model
                 // Send the data over the client
                 stream.Write(data, 0, data.Length);
                 
-                while (ReceiveAck(stream) == 1)
+                int ack;
+                while ((ack = ReceiveAck(stream)) == 1)
                 {
                     if(ReceiveJSON(ref m_logBuffer, stream))
                     {
@@ -329,7 +330,8 @@ namespace H052_GatewayConfigurationTool.Model
                     m_Log.GetLogList().Clear();
                 }
 
-                return true;
+                // Done only once the gateway acknowledged it (-1 means no acknowledgement came)
+                return ack == 0;
             }
             catch(Exception)
             {
