@@ -126,7 +126,9 @@ namespace Tests
             Assert.Contains("\tRegistration Complete\r\n", text);
             Assert.Contains("\tRegional server response: 0x1F\r\n", text);
 
-            // Sent again, as after going back a page: only the new logs are added to the file
+            // Sent again, as after going back a page, the logs in their comma-led form this time:
+            // only the new logs are added to the file
+            File.WriteAllText(events, ",{\"eventTime\": \"01T12:03:00\", \"eventType\": \"0\", \"eventSource\": \"0x02\", \"event\": \"0x00\"}");
             received = Task.Run(() => Gateway.Program.ServeOne(listener, events));
             Assert.True(connection.SendCredentials(message));
             received.Wait();

@@ -341,8 +341,9 @@ namespace H052_GatewayConfigurationTool.Model
 
         private int ReceiveAck(NetworkStream stream)
         {
-            // Recieve the acknowledge message from the other computer
-            Byte[] rx_buffer = new byte[5];
+            // Recieve the acknowledge message from the other computer, its closing carriage return
+            // included so that it is not left ahead of the logs
+            Byte[] rx_buffer = new byte[6];
 
             // Wait any amount of time until we receive something, if we don't quit after 6 seconds
             int timer = 6000;
